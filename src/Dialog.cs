@@ -1,0 +1,6 @@
+[System.Serializable]
+public class Dialog
+{
+    public string name;
+    public string[] sentences;
+}
