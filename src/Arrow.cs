@@ -11,12 +11,12 @@ public class Arrow : MonoBehaviour
 
     private void Update()
     {
-        transform.position = directionNormalized * speed; //QUANDO A ARROW INSTANCIA FAZ A CONTA DOS VETORES
+        transform.position += (Vector3)directionNormalized * speed * Time.deltaTime; //A FLECHA ANDA NA DIREÇÃO DO PLAYER
 
         Vector3 aux = transform.position - mousePos; //DIRECIONAMENTO DA FLECHA SER DE ACORDO COM O MOUSE
         transform.rotation = Quaternion.LookRotation(aux);
 
-        if (Vector3.Distance(transform.position, directionNormalized) <= distanceToTargetDestroiArrow)// CASO A FLECHA COLIDA COM O PLAYER SEU GAMEOBJECT SE AUTO DESTROI
+        if (Vector3.Distance(transform.position, direcao.position) <= distanceToTargetDestroiArrow)// CASO A FLECHA COLIDA COM O PLAYER SEU GAMEOBJECT SE AUTO DESTROI
         {
             Destroy(gameObject);
         }
@@ -30,5 +30,6 @@ public class Arrow : MonoBehaviour
         
         this.direcao = direcao;
         this.speed = speed;
+        directionNormalized = ((Vector2)(direcao.position - transform.position)).normalized;
     }
 }

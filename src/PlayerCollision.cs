@@ -20,7 +20,7 @@ public class PlayerCollision : MonoBehaviour
             {
                 isDead = true;
                 audioPlayer.PlayDeath(isDead);
-                player.GetComponent<PlayerInputActions>().canMove = true;
+                player.GetComponent<PlayerInputActions>().canMove = false;
                
             }
             else
@@ -38,7 +38,7 @@ public class PlayerCollision : MonoBehaviour
             collision.transform.gameObject.SetActive(false);
             if(player.vida_atual<=0)
             {
-                player.GetComponent<PlayerInputActions>().canMove = true;
+                player.GetComponent<PlayerInputActions>().canMove = false;
                 
             }
             else

@@ -16,6 +16,7 @@ public class Shooter : MonoBehaviour
         if (shooterTimer <= 0)
         {
             shooterTimer = arrowRate;
+            direcao = GameObject.FindGameObjectWithTag("Player").transform;//TRANSFORM DO PLAYER, ALVO DA FLECHA
             GameObject arrow = Instantiate(arrowPrefab, arrowSpawnPoint.position, arrowSpawnPoint.rotation);//SPAWNA A SETA
             arrow.GetComponent<Arrow>().InitializeArrow(direcao,arrowSpeed); //CHAMA O INIT DA FLECHA
         }
