@@ -18,7 +18,13 @@ namespace UnityEngine.InputSystem
         public event Action<CallbackContext> started, performed, canceled;
 
         public void Enable() => enabled = true;
-        public void Disable() => enabled = false;
+        /// <summary>An action in progress is canceled first.</summary>
+        public void Disable()
+        {
+            if (enabled && pressed) Release();
+            enabled = false;
+        }
+
         public bool IsPressed() => enabled && pressed;
         public T ReadValue<T>() where T : struct => value is T v ? v : default;
 

@@ -67,7 +67,7 @@ namespace UnityEngine.VFX
 {
     public class VisualEffect : Behaviour
     {
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        [SerializeField] Dictionary<string, float> floats = new Dictionary<string, float>();
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
     }
