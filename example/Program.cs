@@ -146,7 +146,7 @@ tree.wakeUpDistance = 12f;
 tree.abilities = new Ability[] { melee, ranged };
 tree.Set("dissolveMaterial", new Material()).Set("gameStateManager", states);
 
-foreach (var g in new[] { camera, states.gameObject, playerBar.gameObject, bossBar.gameObject, dialog.gameObject, playerObject, skillObject.gameObject, boss })
+foreach (var g in new[] { camera, states.gameObject, playerBar.gameObject, bossBar.gameObject, dialog.gameObject, playerObject, skillObject, boss })
     g.SetActive(true);
 
 // What the game does, printed as it changes.

@@ -52,7 +52,6 @@ namespace UnityEngine
             foreach (var type in components.Where(t => !typeof(Transform).IsAssignableFrom(t))) AddComponent(type);
         }
 
-        public GameObject gameObject => this;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         internal bool live => !destroyed && activeInHierarchy && !Root.isPrefab;
         GameObject Root => transform.parent == null ? this : transform.parent.gameObject.Root;

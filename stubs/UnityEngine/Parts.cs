@@ -87,7 +87,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     /// <summary>Orthographic: orthographicSize world units from the centre to the top of the screen.</summary>

@@ -14,8 +14,7 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
-        internal Vector2 center => (Vector2)transform.position + offset;
+        internal Vector2 center => transform.position;
     }
 
     public class CircleCollider2D : Collider2D
