@@ -26,14 +26,6 @@ public class BossTests : Scene
         public override void Vanish() => vanished++;
     }
 
-    static GameObject Tagged(string tag, Vector3 position, params System.Type[] parts)
-    {
-        var g = Make(tag, parts);
-        g.tag = tag;
-        g.transform.position = position;
-        return Wake(g.transform).gameObject;
-    }
-
     /// <summary>A boss whose abilities are teleports, so each cast shows where the boss lands.</summary>
     static T Boss<T>(GameObject player, DialogManager dialog, params float[] fireRates) where T : BehaviourTree
     {
@@ -351,10 +343,7 @@ public class BossTests : Scene
     [Fact]
     public void AnArcherArrowFliesToThePlayerAndIsRemovedThere()
     {
-        var player = Make("Player");
-        player.tag = "Player";
-        player.transform.position = new Vector3(6, 0);
-        Wake(player.transform);
+        Tagged("Player", new Vector3(6, 0));
         var shooter = Make("Archer", typeof(Shooter)).GetComponent<Shooter>();
         shooter.Set("arrowPrefab", Prefab("Arrow", typeof(Arrow))).Set("arrowSpawnPoint", shooter.transform)
             .Set("arrowSpeed", 4f).Set("arrowRate", 1f);

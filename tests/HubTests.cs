@@ -33,10 +33,7 @@ public class HubTests : Scene
         portal.GetComponent<LoadScene>().sceneName = "Lobby";
         portal.GetComponent<CircleCollider2D>().isTrigger = true;
         Wake(portal.transform);
-        var player = Make("Player", typeof(CircleCollider2D));
-        player.tag = "Player";
-        player.transform.position = new Vector3(5, 0);
-        Wake(player.transform);
+        var player = Tagged("Player", new Vector3(5, 0), typeof(CircleCollider2D));
         Run(0.05f);
         Assert.Equal("Oca", SceneManager.GetActiveScene().name);
         player.transform.position = Vector3.zero;
@@ -85,10 +82,7 @@ public class HubTests : Scene
         paje.interactAction = InputActionReference.Create(new InputAction("Interact"));
         var close = Make("Close", typeof(CloseUi)).GetComponent<CloseUi>().Set("targetUi", ui);
         Wake(npc.transform);
-        var player = Make("Player", typeof(CircleCollider2D));
-        player.tag = "Player";
-        player.transform.position = new Vector3(5, 0);
-        Wake(player.transform);
+        var player = Tagged("Player", new Vector3(5, 0), typeof(CircleCollider2D));
         Run(0.05f);
         paje.interactAction.action.Press();
         Assert.False(ui.activeSelf);

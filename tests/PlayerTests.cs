@@ -201,11 +201,8 @@ public class PlayerTests : Scene
         Wake(input);
         var light = Make("Light", typeof(CircleCollider2D));
         light.tag = "ProjetilE";
-        var boss = Make("Boss", typeof(CircleCollider2D));
-        boss.tag = "Boss";
+        var boss = Tagged("Boss", new Vector3(5, 0), typeof(CircleCollider2D));
         boss.layer = 9;
-        boss.transform.position = new Vector3(5, 0);
-        Wake(boss.transform);
         Run(0.1f);
 
         Wake(light.transform);

@@ -49,6 +49,15 @@ public abstract class Scene : IDisposable
         return g;
     }
 
+    /// <summary>A woken object named and tagged tag, at position.</summary>
+    protected static GameObject Tagged(string tag, Vector3 position, params Type[] parts)
+    {
+        var g = Make(tag, parts);
+        g.tag = tag;
+        g.transform.position = position;
+        return Wake(g.transform).gameObject;
+    }
+
     protected static T Wake<T>(T c) where T : Component
     {
         c.gameObject.SetActive(true);
