@@ -142,7 +142,6 @@ tree.player = playerObject.transform;
 tree.dialogManager = dialog;
 tree.dialogue = new Dialog { name = "Plague", sentences = new[] { "Who walks into my marsh?", "Then rot with the rest." } };
 tree.dialogue2 = new Dialog { name = "Plague", sentences = new[] { "The mask... take it.", "The way out is open." } };
-tree.wakeUpDistance = 12f;
 tree.abilities = new Ability[] { melee, ranged };
 tree.Set("dissolveMaterial", new Material()).Set("gameStateManager", states);
 

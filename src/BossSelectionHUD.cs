@@ -79,7 +79,7 @@ public class BossSelectionHUD : MonoBehaviour
             elements[i].DOAnchorPosX(elements[i + 1].anchoredPosition.x, animationDuration, false).SetEase(Ease.InOutQuad);
             if (i == (elements.Count - 1) / 2)
             {
-                animationScale.Bigger(elements[i - 1], animationDuration);
+                animationScale.Bigger(elements[(i - 1 + elements.Count) % elements.Count], animationDuration);
                 animationScale.Smaller(elements[i], animationDuration);
             }
         }

@@ -292,6 +292,7 @@ public class WakeUpNode : Node
     private Transform bossTransform;
     private Transform playerTransform;
     private float wakeUpDistance;
+    private bool hasWokenUp;
 
     public WakeUpNode(Transform boss, Transform player, float wakeUpDistance)
     {
@@ -302,9 +303,10 @@ public class WakeUpNode : Node
 
     public override NodeState Execute()
     {
-        // Check if the player is within the wake-up range
-        if (Vector3.Distance(bossTransform.position, playerTransform.position) <= wakeUpDistance)
+        // Check if the player is within the wake-up range; once awake, the boss stays awake
+        if (hasWokenUp || Vector3.Distance(bossTransform.position, playerTransform.position) <= wakeUpDistance)
         {
+            hasWokenUp = true;
             return NodeState.Success; // Boss should wake up
         }
         else

@@ -31,13 +31,15 @@ public class PlayerCollision : MonoBehaviour
             audioPlayer.PlayDamage(collision);
         }
 
-        if(collision.transform.tag=="ProjetilE")
+        if(collision.transform.tag=="ProjetilE" && isDead == false)
         {
             player.vida_atual-=10;
             lifeBar.SetLife(player.vida_atual);
             collision.transform.gameObject.SetActive(false);
             if(player.vida_atual<=0)
             {
+                isDead = true;
+                audioPlayer.PlayDeath(isDead);
                 player.GetComponent<PlayerInputActions>().canMove = false;
                 
             }

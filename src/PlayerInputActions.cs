@@ -162,8 +162,8 @@ public class PlayerInputActions : MonoBehaviour
     private Vector2 aimDir;
     void Update()
     {
-        // Gamepad aim applies only on frames where some joystick sent data; every other frame aims
-        // at the mouse.
+        // Gamepad aim applies only on frames where some joystick or gamepad sent data; every other
+        // frame aims at the mouse.
         usingGamepad = JoystickAtivo();
 
         if (usingGamepad)
@@ -252,17 +252,15 @@ public class PlayerInputActions : MonoBehaviour
             if (isMoving)
             {
 
-                // The clamp lifts speed to at least minSpeed as soon as movement starts. Each call
-                // then adds 1.01 × 0.02 = 0.0202 (with fixedDeltaTime 0.02), so going from 1 to 2
-                // takes about 50 calls.
+                // The clamp lifts speed to at least minSpeed as soon as movement starts. Each second
+                // then adds 1.01, so going from 1 to 2 takes about a second at any frame rate.
                 float aceleracaoAtual = currentSpeed < minSpeed ? friccao_inicial : 1f;
-                currentSpeed = Mathf.Clamp(currentSpeed + (aceleracao * aceleracaoAtual )* Time.fixedDeltaTime, minSpeed, maxSpeed);
+                currentSpeed = Mathf.Clamp(currentSpeed + (aceleracao * aceleracaoAtual )* Time.deltaTime, minSpeed, maxSpeed);
             }
             else
             {
-                // Example: 5 × 0.02 = 0.1 per call, so from maxSpeed 2 the player stops after 20
-                // calls.
-                currentSpeed -= friccao * Time.fixedDeltaTime;
+                // Example: 5 per second, so from maxSpeed 2 the player stops after 0.4 s.
+                currentSpeed -= friccao * Time.deltaTime;
                 currentSpeed = Mathf.Clamp(currentSpeed, 0f, maxSpeed);
             }
         }
@@ -299,6 +297,10 @@ public class PlayerInputActions : MonoBehaviour
             {
                 return true;
             }
+        }
+        if (Gamepad.current != null && Gamepad.current.wasUpdatedThisFrame)
+        {
+            return true;
         }
         return false;
     }
@@ -410,8 +412,9 @@ public class PlayerInputActions : MonoBehaviour
     private void OnHoldCanceled(InputAction.CallbackContext context)
     {
 
-        // Releases of 0.1 s or less fire nothing. Both paths clear pressAttack and the charge.
-        if (context.canceled && holdTime > 0.1f)
+        // Releases of 0.1 s or less, and a hold cut short by pausing, fire nothing. Both paths clear
+        // pressAttack and the charge.
+        if (context.canceled && holdTime > 0.1f && !gameStateManager.GetState().Equals(GameState.Paused))
         {
             //Quando o botão é solto, ele dispara
             ShootArrow2();

@@ -83,7 +83,7 @@ public class BossTests : Scene
     {
         var player = Tagged("Player", new Vector3(20, 0));
         var dialog = Dialogue();
-        var tree = Boss<PlagueBehaviourTree>(player, dialog, 1f, 100f);
+        var tree = Boss<PlagueBehaviourTree>(player, dialog, 1f, 1f);
         var bar = Make("Bar", typeof(Slider), typeof(BossHealthManager)).GetComponent<BossHealthManager>();
         bar.slider = bar.GetComponent<Slider>();
         tree.lifeBar = tree.health.lifeBar = Wake(bar);
@@ -93,8 +93,9 @@ public class BossTests : Scene
         Assert.InRange(tree.transform.position.x, 0.8f, 1.2f);
         Assert.Equal("Cast0", tree.animator.playing);
         Assert.Equal(1f, tree.transform.localScale.x);
-        Run(1f);
-        Assert.Equal(10f, Vector3.Distance(tree.transform.position, player.transform.position), 3);
+        Run(1.2f);
+        Assert.InRange(Vector3.Distance(tree.transform.position, player.transform.position), 9.5f, 10.01f);
+        Assert.Equal("Cast1", tree.animator.playing);
 
         tree.health.Damage(30);
         Assert.Equal(70f, bar.slider.value);

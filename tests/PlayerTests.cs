@@ -23,15 +23,15 @@ public class PlayerTests : Scene
         Assert.True(input.transform.position.y > 5f);
 
         input.input.Player.Movement.Release();
-        Run(0.3f);
+        Run(0.35f);
         Assert.True(body.linearVelocity.y > 0f);
-        Run(0.05f);
+        Run(0.1f);
         Assert.Equal(Vector2.zero, body.linearVelocity);
         Assert.Equal(0f, input.animator.GetFloat("Speed"));
     }
 
     [Fact]
-    public void TheAimTurnsToTheMouseOrToTheStickWhenAJoystickSentData()
+    public void TheAimTurnsToTheMouseOrToTheStickWhenAJoystickOrGamepadSentData()
     {
         var input = Wake(PlayerRig(GameState.NoBattle));
         var reticle = Make("Reticle", typeof(MiraUI)).GetComponent<MiraUI>();
@@ -46,6 +46,12 @@ public class PlayerTests : Scene
         input.input.Player.Mira.Press(new Vector2(0, -1));
         Run(0.05f);
         Assert.Equal(270f, input.mira_player.transform.rotation.eulerAngles.z, 3);
+
+        Joystick.all.Clear();
+        Gamepad.current = new Gamepad { wasUpdatedThisFrame = true };
+        input.input.Player.Mira.Press(new Vector2(-1, 0));
+        Run(0.05f);
+        Assert.Equal(180f, input.mira_player.transform.rotation.eulerAngles.z, 3);
     }
 
     [Fact]
@@ -85,8 +91,8 @@ public class PlayerTests : Scene
     {
         var input = Wake(PlayerRig(GameState.Battle));
         Aim(new Vector2(5, 0));
-        Run(0.05f);
         input.input.Player.Movement.Press(Vector2.right);
+        Run(0.05f);
         input.input.Player.holdAttack.Press();
         Run(1f);
         Assert.True(input.chargeAnimator.gameObject.activeSelf);

@@ -20,6 +20,7 @@ public abstract class Scene : IDisposable
         Engine.Reset();
         PlayerPrefs.DeleteAll();
         UnityEngine.InputSystem.Joystick.all.Clear();
+        UnityEngine.InputSystem.Gamepad.current = null;
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "boss-game-tests", Guid.NewGuid().ToString());
     }
 

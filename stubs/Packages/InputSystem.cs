@@ -1,6 +1,6 @@
 // Stand-in for Unity's Input System package, written for this project: a device stand-in. The host
 // presses and releases actions (with a value where the action reads one), points the mouse and adds
-// joysticks; a disabled action sends nothing.
+// joysticks and a gamepad; a disabled action sends nothing.
 using System;
 using System.Collections.Generic;
 
@@ -75,6 +75,13 @@ namespace UnityEngine.InputSystem
     {
         public static Mouse current { get; } = new Mouse();
         public Vector2Control position { get; } = new Vector2Control();
+    }
+
+    public class Gamepad
+    {
+        /// <summary>The host's part: the gamepad last used, if any.</summary>
+        public static Gamepad current;
+        public bool wasUpdatedThisFrame;
     }
 
     public class Joystick
