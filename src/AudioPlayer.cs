@@ -32,7 +32,7 @@ public class AudioPlayer : MonoBehaviour
 
     public void PlayWalk(float speedNormalized)
     {
-        walkTimer += Time.fixedDeltaTime * speedNormalized;
+        walkTimer += Time.deltaTime * speedNormalized;
 
         if (walkTimer >= timer)
         {

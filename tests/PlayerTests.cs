@@ -20,6 +20,9 @@ public class PlayerTests : Scene
         Assert.Equal(1f, input.animator.GetFloat("Vertical"));
         Assert.Equal(2f, input.animator.GetFloat("Speed"));
         Assert.True(Played(input, "walk") > 0);
+        int steps = Played(input, "walk");
+        Run(3f);
+        Assert.InRange(Played(input, "walk") - steps, 5, 6);
         Assert.True(input.transform.position.y > 5f);
 
         input.input.Player.Movement.Release();
