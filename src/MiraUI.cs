@@ -11,7 +11,7 @@ public class MiraUI : MonoBehaviour
     void Update()
     {
         // Obter posição do mouse no mundo 2D
-        mousePos = _maincamera.ScreenToWorldPoint((Vector2)Mouse.current.position.ReadValue());
+        mousePos = _maincamera.ScreenToWorldPoint(Mouse.current.position.ReadValue());
         Vector2 mousePosition = new Vector2(transform.position.x - mousePos.x, transform.position.y - mousePos.y).normalized;
         Vector3 direction = transform.position - mousePos;
         float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;

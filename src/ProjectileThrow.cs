@@ -43,7 +43,7 @@ class ProjectileThrow : Ability
         projectile.transform.rotation = Quaternion.identity;
         projectile.SetActive(true);
 
-        Vector2 direction = (Vector2)(player.position - boss.position).normalized;
+        Vector2 direction = (player.position - boss.position).normalized;
 
         Rigidbody2D rb = projectile.GetComponent<Rigidbody2D>();
         if (rb != null)
