@@ -1,20 +1,11 @@
 using UnityEngine;
 
-public class CanSeePlayerNode : Node
+/// <summary>
+/// Sees the player anywhere within range: an InRangeNode from 0 to range.
+/// </summary>
+public class CanSeePlayerNode : InRangeNode
 {
-    private Transform boss;
-    private Transform player;
-    private float range;
-
-    public CanSeePlayerNode(Transform boss, Transform player, float range)
+    public CanSeePlayerNode(Transform boss, Transform player, float range) : base(boss, player, 0f, range)
     {
-        this.boss = boss;
-        this.player = player;
-        this.range = range;
-    }
-
-    public override NodeState Execute()
-    {
-        return Vector3.Distance(boss.position, player.position) <= range ? NodeState.Success : NodeState.Failure;
     }
 }
